@@ -1,0 +1,8 @@
+using System.Windows;
+namespace GDIDrawWPF
+{
+    public partial class App : Application
+    {
+    }
+
+}
