@@ -42,15 +42,15 @@ namespace GDIDrawWPF
             {
                 int _borderwidth = 1;
 
-                int m_X = 0;
-                int m_Y = 0;
+                int _x = 0;
+                int _y = 0;
 
                 if (Window1.DrawBorder)
                 {
-                    _dc.DrawLine(Window1.BlackPen, new Point(m_X, m_Y), new Point(m_X + Width, m_Y));
-                    _dc.DrawLine(Window1.BlackPen, new Point(m_X, m_Y + Height), new Point(m_X + Width, m_Y + Height));
-                    _dc.DrawLine(Window1.BlackPen, new Point(m_X, m_Y), new Point(m_X, m_Y + Height));
-                    _dc.DrawLine(Window1.BlackPen, new Point(m_X + Width, m_Y), new Point(m_X + Width, m_Y + Height));
+                    _dc.DrawLine(Window1.BlackPen, new Point(_x, _y), new Point(_x + Width, _y));
+                    _dc.DrawLine(Window1.BlackPen, new Point(_x, _y + Height), new Point(_x + Width, _y + Height));
+                    _dc.DrawLine(Window1.BlackPen, new Point(_x, _y), new Point(_x, _y + Height));
+                    _dc.DrawLine(Window1.BlackPen, new Point(_x + Width, _y), new Point(_x + Width, _y + Height));
                 }
                 else 
                     _borderwidth = 0;
@@ -58,11 +58,11 @@ namespace GDIDrawWPF
                 if (Window1.DrawBackground)
                 {
                     _dc.DrawRectangle(Window1.m_ColorBR[m_iBackColor], null,
-                                new Rect(m_X + _borderwidth, m_Y + _borderwidth, Width - (2 * _borderwidth), Height - (2 * _borderwidth)));
+                                new Rect(_x + _borderwidth, _y + _borderwidth, Width - (2 * _borderwidth), Height - (2 * _borderwidth)));
                 }
                 if (Window1.DrawText)
                 {
-                    _dc.DrawText(m_formattedtext[m_iTextColor], new Point(m_X + 40, m_Y + 3));
+                    _dc.DrawText(m_formattedtext[m_iTextColor], new Point(_x + 40, _y + 3));
                 }
             }
         }

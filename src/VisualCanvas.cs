@@ -14,7 +14,7 @@ namespace GDIDrawWPF
 
         }
 
-        public void SetCellCount(int _integer)
+        public void SetCellCount(int _cellcount)
         {
             //  remove old ones
             if (m_Cells != null)
@@ -28,7 +28,7 @@ namespace GDIDrawWPF
             }
 
             //  initialize new array
-            m_Cells = new VisualCell[_integer];
+            m_Cells = new VisualCell[_cellcount];
 
             //  create cells
             for (int i = 0; i < m_Cells.GetLength(0); i++)

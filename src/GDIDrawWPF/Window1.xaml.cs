@@ -99,7 +99,7 @@ namespace GDIDrawWPF
 				m_CheckBorder.IsChecked = m_bDrawBorder;
 				m_CheckSpacer.IsChecked = (m_iSpacers != 0);
 
-				m_IntervalUD.Value = TimespanToSeconds;
+				m_IntervalUD.Value = TimespanMilliseconds;
 				m_UpdatesUD.Value = m_UpdatesPerInterval;
 				m_CellsUD.Value = m_gridSize;
 		
@@ -260,7 +260,7 @@ namespace GDIDrawWPF
 
         }
 
-        private int TimespanToSeconds
+        private int TimespanMilliseconds
         {
 	        get { return m_Interval.Seconds*1000 + m_Interval.Milliseconds; }
 	        set 
@@ -272,10 +272,10 @@ namespace GDIDrawWPF
 
         public int Interval
         {
-	        get { return TimespanToSeconds; }
+	        get { return TimespanMilliseconds; }
 	        set
 	        {
-				TimespanToSeconds = value;
+				TimespanMilliseconds = value;
 				
 		        if (m_Timer != null)
 		        {
