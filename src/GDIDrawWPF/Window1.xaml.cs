@@ -124,8 +124,7 @@ namespace GDIDrawWPF
 					this.WindowState = WindowState.Maximized;
 			}
 	
-			NumberFormatInfo nInfo;
-            nInfo = (NumberFormatInfo)NumberFormatInfo.CurrentInfo.Clone();
+			NumberFormatInfo nInfo = (NumberFormatInfo)NumberFormatInfo.CurrentInfo.Clone();
 	        nInfo.NumberDecimalDigits = 0;
 	
 	        m_IntervalUD.NumberFormatInfo = nInfo;
@@ -164,10 +163,10 @@ namespace GDIDrawWPF
 		
                 CustomElement aCustomElement = new CustomElement();
 				
-		        ((CustomElement) aCustomElement).SetRowCol(_row,_col,m_BrushTX);
-				((CustomElement) aCustomElement).Height = m_CellHeight;
-				((CustomElement) aCustomElement).Width =  m_CellWidth;
-                ((CustomElement)aCustomElement).Margin = new Thickness(_x, _y, 0, 0);
+		        aCustomElement.SetRowCol(_row,_col,m_BrushTX);
+				aCustomElement.Height = m_CellHeight;
+				aCustomElement.Width =  m_CellWidth;
+                aCustomElement.Margin = new Thickness(_x, _y, 0, 0);
 				
 		        m_CustomControl.Children.Add(aCustomElement);
 		
@@ -220,15 +219,13 @@ namespace GDIDrawWPF
 
         private void m_IntervalUD_ValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            double _value = m_IntervalUD.Value;
-	        Interval = (int) _value;
+	        Interval = (int) m_IntervalUD.Value;
 	        UpdateSummary();
         }
 
         private void m_UpdatesUD_ValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            double _value = m_UpdatesUD.Value;
-	        UpdatesPerInterval = (int) _value;
+	        UpdatesPerInterval = (int) m_UpdatesUD.Value;
 	        UpdateSummary();
         }
 
@@ -265,8 +262,7 @@ namespace GDIDrawWPF
 	        get { return m_Interval.Seconds*1000 + m_Interval.Milliseconds; }
 	        set 
 	        {
-		        int _value = value;
-		        m_Interval = new TimeSpan(0,0,0,_value/1000,_value%1000);
+		        m_Interval = new TimeSpan(0,0,0,value/1000,value%1000);
 	        }
         }
 
@@ -304,7 +300,7 @@ namespace GDIDrawWPF
 			        break;
 		        case eDisplayObject.Element:
 				{
-				CustomElement aCustomElement = (CustomElement) m_CustomEntryArray[m_DrawCount];
+				CustomElement aCustomElement = m_CustomEntryArray[m_DrawCount];
 			        if (m_bRender)
 						 aCustomElement.DrawIt(m_DrawCount,m_iBackColor,m_iTextColor);
 				}
@@ -555,7 +551,7 @@ namespace GDIDrawWPF
         }
         internal void UpdateGrid(int _drawcount)
         {
-				        int _row = (int) _drawcount/this.Model.ColumnCount;
+				        int _row = _drawcount/this.Model.ColumnCount;
 				        int _col = _drawcount%this.Model.ColumnCount;
 
             if (Window1.DrawText || Window1.DrawBackground)

@@ -1,11 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Text;
-using INIReader;
-
-using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Media.Effects;
 
 namespace INIReader
 {
